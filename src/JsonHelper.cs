@@ -4,6 +4,32 @@ using System.Web.Script.Serialization;
 
 namespace Common
 {
+    /// <summary>
+    /// json帮助类
+    /// </summary>
+    public class JsonHelper
+    {
+        /// <summary>
+        /// 对象转json字符串
+        /// </summary>
+        /// <param name="obj"></param>
+        /// <returns></returns>
+        public static string ObjToJson(object obj)
+        {
+            return new JavaScriptSerializer().Serialize(obj);
+        }
+
+        /// <summary>
+        /// json字符串转对象
+        /// </summary>
+        /// <typeparam name="T"></typeparam>
+        /// <param name="json"></param>
+        /// <returns></returns>
+        public static T JsonToObj<T>(string json)
+        {
+            return new JavaScriptSerializer().Deserialize<T>(json);
+        }
+    }
     public class TreeNode
     {
         public int Id;
