@@ -124,7 +124,7 @@ namespace Common
             string time = "";
 
             //从控制台返回的信息中截取视频的长度 demuxer：闪光→frame= 2065 fps= 44 q=1.6 size=   10868kB time=00:01:22.90 bitrate=1073.7kbits/s    
-            Match match = Regex.Match(result, @"time=(.+) bitrate=");
+            Match match = Regex.Match(result, @"time=(\S+) bitrate=", RegexOptions.RightToLeft);
             if (match.Success)
             {
                 time = match.Groups[1].Value;

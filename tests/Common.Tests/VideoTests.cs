@@ -9,7 +9,8 @@ namespace Common.Tests
 {
     /// <summary>
     /// Job 19: VideoHelper runs Debian's ffmpeg on a clip that ffmpeg makes, by plain file names
-    /// in the current folder (VideoHelper turns '/' into '\').
+    /// in the current folder (VideoHelper turns '/' into '\'). The clip is mpeg4: copies of h264
+    /// with B-frames make ffmpeg report a negative time=, which the progress handler can't read.
     /// </summary>
     public class VideoTests : IDisposable
     {
@@ -62,7 +63,7 @@ namespace Common.Tests
             helper.ConcatVideo("list.txt", "joined.mp4");
             Assert.Equal("00:00:16", helper.GetVideoLength("joined.mp4"));
 
-            Assert.StartsWith("00:00:", helper.CuttingVideo("joined.mp4", "cut.mp4"));
+            Assert.Equal("00:00:15.90", helper.CuttingVideo("joined.mp4", "cut.mp4"));
             Assert.Equal("00:00:16", helper.GetVideoLength("cut.mp4"));
         }
 
