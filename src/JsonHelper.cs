@@ -30,6 +30,7 @@ namespace Common
             return new JavaScriptSerializer().Deserialize<T>(json);
         }
     }
+
     public class TreeNode
     {
         public int Id;

@@ -22,6 +22,7 @@ import sqlite3
 import struct
 import sys
 import threading
+import uuid
 
 PACKET_SIZE = 4096
 COLLATION = bytes([0x09, 0x04, 0xD0, 0x00, 0x34])  # Latin1_General_CI_AS
@@ -326,7 +327,7 @@ def read_value(data, pos):
         if code == 0x6D:
             return struct.unpack("<d" if size == 8 else "<f", raw)[0], pos
         if code == 0x24:
-            return str(__import__("uuid").UUID(bytes_le=bytes(raw))), pos
+            return str(uuid.UUID(bytes_le=bytes(raw))), pos
         if size == 4:
             days, minutes = struct.unpack("<HH", raw)
             return str(DAY_ZERO + datetime.timedelta(days=days, minutes=minutes)), pos
