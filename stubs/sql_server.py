@@ -130,8 +130,8 @@ def refresh_catalog():
             for keyno, (pk, name) in enumerate(sorted(primary), 1):
                 keys.append((table_id, indid, catalog[table_id]["columns"][name.lower()]["colid"], keyno))
             catalog[table_id]["indexes"][indid] = {}
-        for seq, name, unique, origin, partial in database.execute(
-                "select seq, name, \"unique\", origin, partial from pragma_index_list(?) order by seq desc", (table,)):
+        for name, origin in database.execute(
+                "select name, origin from pragma_index_list(?) order by seq desc", (table,)):
             if origin == "pk":
                 continue
             indid += 1
