@@ -513,10 +513,7 @@ class Session(socketserver.BaseRequestHandler):
                     count = cursor.rowcount
                     out += struct.pack("<BHHQ", done, 0x11 if count >= 0 else 0x01, 0, max(count, 0))
                     continue
-                if self.fmtonly:
-                    rows_sent = []
-                else:
-                    rows_sent = rows
+                rows_sent = [] if self.fmtonly else rows
                 kinds = []
                 out += b"\x81" + struct.pack("<H", len(cursor.description))
                 for i, column in enumerate(cursor.description):
