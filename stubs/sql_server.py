@@ -477,7 +477,10 @@ class Session(socketserver.BaseRequestHandler):
         except ValueError as error:
             return self.error(str(error)) + struct.pack("<BHHQ", 0xFE, 0x02, 0, 0)
         parameters = {name.lstrip("@"): value for name, value in values[2:]}
-        return self.run(values[0][1], parameters, rpc=True)
+        fmtonly = self.fmtonly  # as on SQL Server, a SET inside sp_executesql ends with the call
+        out = self.run(values[0][1], parameters, rpc=True)
+        self.fmtonly = fmtonly
+        return out
 
     def error(self, message):
         body = (struct.pack("<iBB", 50000, 1, 16) + us_varchar(message) + b_varchar("sql_server.py")

@@ -18,7 +18,7 @@ namespace Common.Tests
 
         public SqlTests()
         {
-            connectionString = "Data Source=127.0.0.1," + stub.Port + ";Initial Catalog=shop;User ID=sa;Password=sa;Pooling=false";
+            connectionString = "Data Source=127.0.0.1," + stub.Port + ";Initial Catalog=shop;User ID=sa;Password=sa";
             CodeGenerationSqlHelper.constr = connectionString;
         }
 
