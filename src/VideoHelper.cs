@@ -231,9 +231,10 @@ namespace Common
             string currentTime = "00:00:00";
             try
             {
-                string pattern = "time=(?<time>.+?) bitrate=";
+                string pattern = @"time=(?<time>\d+:\d+:[\d.]+) bitrate=";
                 // e.Data is null once the stream ends. Regex.Match then throws, the catch swallows
-                // it, and currentTime stays "00:00:00".
+                // it, and currentTime stays "00:00:00". So it does for a time= that is no clock
+                // time, such as -00:00:00.07 or N/A.
                 Match match = Regex.Match(str, pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 if (match.Success)
                 {

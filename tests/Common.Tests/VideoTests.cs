@@ -9,8 +9,8 @@ namespace Common.Tests
 {
     /// <summary>
     /// Job 19: VideoHelper runs Debian's ffmpeg on a clip that ffmpeg makes, by plain file names
-    /// in the current folder (VideoHelper turns '/' into '\'). The clip is mpeg4: copies of h264
-    /// with B-frames make ffmpeg report a negative time=, which the progress handler can't read.
+    /// in the current folder (VideoHelper turns '/' into '\'). The clip is plain h264 with no sound:
+    /// copying it makes ffmpeg report a negative time=, which the progress handler must pass over.
     /// </summary>
     public class VideoTests : IDisposable
     {
@@ -23,7 +23,7 @@ namespace Common.Tests
             Directory.CreateDirectory(dir);
             Environment.CurrentDirectory = dir;
             using (Process ffmpeg = Process.Start(new ProcessStartInfo("/usr/bin/ffmpeg",
-                "-v error -f lavfi -i testsrc=duration=8:size=320x240:rate=10 -c:v mpeg4 clip.mp4") { UseShellExecute = false }))
+                "-v error -f lavfi -i testsrc=duration=8:size=320x240:rate=10 -c:v libx264 clip.mp4") { UseShellExecute = false }))
             {
                 ffmpeg.WaitForExit();
             }
@@ -63,7 +63,7 @@ namespace Common.Tests
             helper.ConcatVideo("list.txt", "joined.mp4");
             Assert.Equal("00:00:16", helper.GetVideoLength("joined.mp4"));
 
-            Assert.Equal("00:00:15.90", helper.CuttingVideo("joined.mp4", "cut.mp4"));
+            Assert.Equal("00:00:15.70", helper.CuttingVideo("joined.mp4", "cut.mp4"));
             Assert.Equal("00:00:16", helper.GetVideoLength("cut.mp4"));
         }
 
