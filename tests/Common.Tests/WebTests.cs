@@ -73,7 +73,7 @@ namespace Common.Tests
             HttpContext context = Web.Start(session: true);
             ValidateCode validateCode = new ValidateCode();
             ValidateCodeModel model = validateCode.CreateValidateCode();
-            Assert.Matches("^[0-9A-Za-z]{4}$", model.VcodeResult);
+            Assert.Matches("^[0-9]{4}$", model.VcodeResult);
             Assert.Equal(model.VcodeResult, model.VcodeShow);
 
             validateCode.ResponseValidateGraphic(model.VcodeShow, context);
