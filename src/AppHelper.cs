@@ -16,8 +16,8 @@ namespace Common
         public AppSystemEnum GetAppType()
         {
             string Agent = HttpContext.Current.Request["HTTP_USER_AGENT"];
-            // A request without a User-Agent header gives null here, and ToLower then throws.
-            Agent = Agent.ToLower();
+            // A request without a User-Agent header gives null here; it counts as an empty agent.
+            Agent = (Agent ?? "").ToLower();
             if (Agent.Contains("ios") || Agent.Contains("iphone")
                 || Agent.Contains("ipod") || Agent.Contains("ipad"))
             {

@@ -18,6 +18,8 @@ namespace Common.Tests
             Assert.Equal(AppSystemEnum.ios, new AppHelper().GetAppType());
             Web.Start(userAgent: "Mozilla/5.0 (Linux; Android 13; Pixel 7)");
             Assert.Equal(AppSystemEnum.安卓, new AppHelper().GetAppType());
+            Web.Start();
+            Assert.Equal(AppSystemEnum.安卓, new AppHelper().GetAppType());
         }
 
         [Fact]
