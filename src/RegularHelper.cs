@@ -56,7 +56,7 @@ namespace Common
         public static bool RegularMobileFormat(string str)
         {
             // Exactly 11 characters starting with 1; for example, 13800000000 passes.
-            string pa = "^1[3|4|5|8][0-9]{9}$";
+            string pa = "^1[3-9][0-9]{9}$";
             bool success = Regex.IsMatch(str, pa);
             return success;
         }

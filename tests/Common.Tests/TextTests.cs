@@ -113,6 +113,8 @@ namespace Common.Tests
             Assert.False(RegularHelper.RegularEmailFormat("tom@example"));
             Assert.True(RegularHelper.RegularMobileFormat("13800000000"));
             Assert.False(RegularHelper.RegularMobileFormat("12800000000"));
+            Assert.True(RegularHelper.RegularMobileFormat("17712345678"));
+            Assert.False(RegularHelper.RegularMobileFormat("1|012345678"));
             Assert.False(RegularHelper.RegularMobileFormat("1380000000"));
             Assert.True(RegularHelper.RegularUserName("张三ab_1"));
             Assert.False(RegularHelper.RegularUserName("张三"));
