@@ -54,9 +54,11 @@ namespace Common
             String sReturn = "";
             String sTemp = "";
             byte[] arrbytHashValue;
-            MD5CryptoServiceProvider oMD5Hasher = new MD5CryptoServiceProvider();
-            //计算指定 Stream 对象的哈希值
-            arrbytHashValue = oMD5Hasher.ComputeHash(stream);
+            using (MD5CryptoServiceProvider oMD5Hasher = new MD5CryptoServiceProvider())
+            {
+                //计算指定 Stream 对象的哈希值
+                arrbytHashValue = oMD5Hasher.ComputeHash(stream);
+            }
             //由以连字符分隔的十六进制对构成的String，其中每一对表示value 中对应的元素；例如“F-2C-4A”
             sTemp = BitConverter.ToString(arrbytHashValue);
             //将连字符替换为空
@@ -77,9 +79,10 @@ namespace Common
 
             using (var md5Hasher = MD5.Create())
             {
-                // FileMode.Open throws if the file is missing. With no FileShare argument, a file
+                // OpenRead throws if the file is missing. It asks only for read access and lets
+                // others read, so a read-only file or one that is open for reading hashes; a file
                 // another process has open for writing may fail to open.
-                using (var fs = System.IO.File.Open(path, FileMode.Open))
+                using (var fs = System.IO.File.OpenRead(path))
                 {
                  
                     var data = md5Hasher.ComputeHash(fs);

@@ -21,6 +21,10 @@ namespace Common.Tests
             string path = Path.GetTempFileName();
             File.WriteAllText(path, "abc");
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5Helper.EncryptFileToMD5(path));
+            using (File.OpenRead(path))
+            {
+                Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5Helper.EncryptFileToMD5(path));
+            }
             File.Delete(path);
         }
 
