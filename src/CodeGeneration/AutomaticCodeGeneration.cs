@@ -61,8 +61,8 @@ namespace Common.CodeGeneration
         public bool AllowDbNull;
 
         /// <summary>
-        /// Unlisted names go to Enum.Parse, which is case-sensitive and throws ArgumentException
-        /// for names that are not DbType members, e.g. "bit" or "bigint".
+        /// Unlisted names are read as SqlDbType names, ignoring case, e.g. "bit" gives Boolean and
+        /// "bigint" gives Int64. A name that is no SqlDbType member throws ArgumentException.
         /// </summary>
         public DbType DataType
         {
@@ -87,7 +87,7 @@ namespace Common.CodeGeneration
                 {
                     return DbType.DateTime;
                 }
-                else if (typeName == "decimal")
+                else if (typeName == "decimal" || typeName == "numeric")
                 {
                     return DbType.Decimal;
                 }
@@ -97,7 +97,7 @@ namespace Common.CodeGeneration
                 }
                 else
                 {
-                    return (DbType)Enum.Parse(typeof(DbType), DataTypeName);
+                    return new SqlParameter { SqlDbType = (SqlDbType)Enum.Parse(typeof(SqlDbType), DataTypeName, true) }.DbType;
                 }
             }
         }

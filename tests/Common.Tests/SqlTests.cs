@@ -69,7 +69,7 @@ namespace Common.Tests
         public void GetDatabaseSchema_reads_tables_columns_indexes_and_foreign_keys()
         {
             CodeGenerationSqlHelper.ExecuteNonQuery("create table Dept (Id int primary key, Name nvarchar(50) not null)");
-            CodeGenerationSqlHelper.ExecuteNonQuery("create table Emp (Id int primary key, DeptId int references Dept(Id), Name nvarchar(20), Hired datetime)");
+            CodeGenerationSqlHelper.ExecuteNonQuery("create table Emp (Id int primary key, DeptId int references Dept(Id), Name nvarchar(20), Hired datetime, Active bit)");
             CodeGenerationSqlHelper.ExecuteNonQuery("create index IX_Emp_Name on Emp(Name)");
 
             DatabaseSchema schema = new GetDatabaseSchemaHelper().GetDatabaseSchema("shop", connectionString);
@@ -77,10 +77,11 @@ namespace Common.Tests
             Assert.Equal(new[] { "Dept", "Emp" }, schema.Tables.Select(t => t.Name));
 
             TableSchema emp = schema.Tables[1];
-            Assert.Equal(new[] { "Id int 4 False", "DeptId int 4 True", "Name nvarchar 40 True", "Hired datetime 8 True" },
+            Assert.Equal(new[] { "Id int 4 False", "DeptId int 4 True", "Name nvarchar 40 True", "Hired datetime 8 True", "Active bit 1 True" },
                 emp.Columns.Select(c => c.Name + " " + c.DataTypeName + " " + c.Size + " " + c.AllowDbNull));
             Assert.Equal(DbType.Int32, emp.Columns[0].DataType);
             Assert.Equal(DbType.String, emp.Columns[2].DataType);
+            Assert.Equal(DbType.Boolean, emp.Columns[4].DataType);
             Assert.Equal(new[] { "PK_Emp Id Y", "IX_Emp_Name Name " }, emp.Indexes.Select(i => i.Name + " " + i.Column + " " + i.Type));
             ForeignKeyMetadata foreignKey = emp.ForeignKeys.Single();
             Assert.Equal("DeptId Dept Id", foreignKey.Column + " " + foreignKey.RefTable + " " + foreignKey.RefColumn);
