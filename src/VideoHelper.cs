@@ -38,9 +38,14 @@ namespace Common
             string argument = "-i " + QuoteArgument(sourceFilePath);
             string result = "";
             RunFfmpeg(argument, out result);
-            // Takes the 8 characters after "Duration: ", e.g. "Duration: 00:01:22.90," gives
-            // "00:01:22". Fractions are dropped.
-            string times = result.Substring(result.IndexOf("Duration: ") + "Duration: ".Length, "00:00:00".Length);
+            // Takes the time after "Duration: ", e.g. "Duration: 00:01:22.90," gives "00:01:22".
+            // Fractions are dropped. Output with no such time (a missing or non-media file) throws.
+            Match match = Regex.Match(result, @"Duration: (\d+:\d+:\d+)");
+            if (!match.Success)
+            {
+                throw new Exception("获取视频时长失败");
+            }
+            string times = match.Groups[1].Value;
             return times;
         }
 
@@ -186,6 +191,8 @@ namespace Common
                 else
                 {
                     //异步获取输出信息
+                    // Each run reports its progress from the start.
+                    CurrentJinDu = -1;
                     p.BeginErrorReadLine();
                     // WaitForExit with no timeout also waits until the asynchronous stderr events
                     // have finished.

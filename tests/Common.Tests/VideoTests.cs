@@ -72,6 +72,7 @@ namespace Common.Tests
         {
             Assert.Equal("视频源文件不存在", Assert.Throws<Exception>(() => helper.ConvertVideoAndImageByFfmpeg("none.mp4", "a.jpg")).Message);
             Assert.Equal("视频源文件不存在", Assert.Throws<Exception>(() => helper.CuttingVideo("none.mp4", "a.mp4")).Message);
+            Assert.Equal("获取视频时长失败", Assert.Throws<Exception>(() => helper.GetVideoLength("none.mp4")).Message);
             Assert.Equal("转换后文件格式错误.gif", Assert.Throws<Exception>(() => helper.ConvertVideoAndImageByFfmpeg("clip.mp4", "a.gif")).Message);
         }
     }
