@@ -16,14 +16,13 @@ namespace Common
         }
         public static string ShowPageByCms(int pageSize, int pageIndex, int totalCount, int centSize = 8, string pageUrl = "#", string firstUrl = "#")
         {
-            //获取总页数
-            int totalPage = GetTotalPage(pageSize, totalCount);
-
             // No records or a bad page size produce no pager at all.
             if (totalCount < 1 || pageSize < 1)
             {
                 return "";
             }
+            //获取总页数
+            int totalPage = GetTotalPage(pageSize, totalCount);
             // Clamps pageIndex into 1..totalPage, upper bound first. After these two checks it is
             // always a valid page.
             if (pageIndex > totalPage)
@@ -123,13 +122,12 @@ namespace Common
         {
             // The centSize argument is always overridden to 9.
             centSize = 9;//一次页标签最多的数量，居中
-            //获取总页数
-            int totalPage = GetTotalPage(pageSize, totalCount);
-
             if (totalCount < 1 || pageSize < 1)
             {
                 return "";
             }
+            //获取总页数
+            int totalPage = GetTotalPage(pageSize, totalCount);
             if (pageIndex > totalPage)
             {
                 pageIndex = totalPage;
@@ -176,11 +174,11 @@ namespace Common
 
             //当前页左边应有的分页数
             Int32 leftPageIndex = pageIndex - (centSize / 2);
-            // Near the end, the window shifts a further 4 pages left so up to 9 labels still show.
-            // Example: pageIndex 18, totalPage 20 gives left 14; 14+9 > 20, so left becomes 10.
+            // Near the end, the window shifts left to end on the last page, so up to 9 labels still
+            // show. Example: pageIndex 18, totalPage 20 gives left 14; 14+9 > 20, so left becomes 12.
             if ((leftPageIndex + centSize) > totalPage)
             {
-                leftPageIndex = leftPageIndex - centSize / 2;
+                leftPageIndex = totalPage - centSize + 1;
             }
             if (leftPageIndex < 1)
             {
@@ -234,8 +232,6 @@ namespace Common
             // As in the method above, the window always spans up to 9 pages, whatever the
             // argument.
             centSize = 9;//一次页标签最多的数量，居中
-            //获取总页数
-            int totalPage = GetTotalPage(pageSize, totalCount);
             /*输出过滤：无记录默认到显示1*/
             if (totalCount == 0)
             {
@@ -247,6 +243,8 @@ namespace Common
             {
                 return "";
             }
+            //获取总页数
+            int totalPage = GetTotalPage(pageSize, totalCount);
             if (pageIndex > totalPage)
             {
                 pageIndex = totalPage;
@@ -291,7 +289,7 @@ namespace Common
             // to page 9 near the start.
             if ((leftPageIndex + centSize) > totalPage)
             {
-                leftPageIndex = leftPageIndex - centSize / 2;
+                leftPageIndex = totalPage - centSize + 1;
             }
             if (leftPageIndex < 1)
             {

@@ -77,7 +77,7 @@ namespace Common.Tests
             Assert.DoesNotContain("index=10>", first);
 
             string nearEnd = PagerHelper.ShowPageByCmsoa系统的(10, 18, 200);
-            Assert.StartsWith("<p class=\"h-s head\" index=1>首页</p><p class=\"p-d prev\" index=17>上一页</p><span>...</span><li index=10>10</li>", nearEnd);
+            Assert.StartsWith("<p class=\"h-s head\" index=1>首页</p><p class=\"p-d prev\" index=17>上一页</p><span>...</span><li index=12>12</li>", nearEnd);
             Assert.Contains("<li class=\"click\">18</li>", nearEnd);
             Assert.EndsWith("<li index=20>20</li> <p class=\"p-d downs\" index=19>下一页</p> <p class=\"h-s stern\" index=20 >尾页</p>", nearEnd);
             Assert.Equal("", PagerHelper.ShowPageByCmsoa系统的(10, 1, 5));
