@@ -97,13 +97,18 @@ namespace Common
                     int y1 = random.Next(image.Height);
                     int y2 = random.Next(image.Height);
                     // These lines are drawn before the text, so the text lies on top of them.
-                    g.DrawLine(new Pen(Color.Silver), x1, y1, x2, y2);
+                    using (Pen pen = new Pen(Color.Silver))
+                    {
+                        g.DrawLine(pen, x1, y1, x2, y2);
+                    }
                 }
 
                 //这里为了图片好看，用过各种字体
-                Font font = new Font("Arial", 12, (FontStyle.Bold | FontStyle.Italic));
-                System.Drawing.Drawing2D.LinearGradientBrush brush = new System.Drawing.Drawing2D.LinearGradientBrush(new Rectangle(0, 0, image.Width, image.Height), Color.Blue, Color.DarkRed, 1.2f, true);
-                g.DrawString(validateCode, font, brush, 3, 2);
+                using (Font font = new Font("Arial", 12, (FontStyle.Bold | FontStyle.Italic)))
+                using (System.Drawing.Drawing2D.LinearGradientBrush brush = new System.Drawing.Drawing2D.LinearGradientBrush(new Rectangle(0, 0, image.Width, image.Height), Color.Blue, Color.DarkRed, 1.2f, true))
+                {
+                    g.DrawString(validateCode, font, brush, 3, 2);
+                }
 
                 //画图片的前景干扰点
                 for (int i = 0; i < 100; i++)
@@ -116,7 +121,10 @@ namespace Common
                 }
 
                 //画图片的边框线
-                g.DrawRectangle(new Pen(Color.Silver), 0, 0, image.Width - 1, image.Height - 1);
+                using (Pen pen = new Pen(Color.Silver))
+                {
+                    g.DrawRectangle(pen, 0, 0, image.Width - 1, image.Height - 1);
+                }
 
                 //保存并返回字节
                 MemoryStream ms = new MemoryStream();
