@@ -79,7 +79,8 @@ namespace Common
         public string GetExtension(string fileName)
         {
             //a/b/c.txt
-            string ext = fileName.Substring(fileName.LastIndexOf("."));
+            // As in CheckFileExt; a name without a dot gives "".
+            string ext = Path.GetExtension(fileName);
             return ext;
         }
         /// <summary>

@@ -29,10 +29,8 @@ namespace Common
         /// <returns></returns>
         public static string UrlDecodeUtf8(string str)
         {
-            // The string is first turned into bytes with the server's ANSI code page. Percent
-            // escapes are ASCII and pass through unchanged, but any unescaped non-ASCII characters
-            // depend on that code page.
-            str = HttpUtility.UrlDecode(Encoding.Default.GetBytes(str), Encoding.UTF8);
+            // Percent escapes are read as UTF-8 bytes; unescaped characters are kept as they are.
+            str = HttpUtility.UrlDecode(str, Encoding.UTF8);
            return str;
         }
 
