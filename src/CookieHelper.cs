@@ -66,8 +66,8 @@ namespace Common
             // cannot tell these apart.
             if (HttpContext.Current.Request.Cookies != null && HttpContext.Current.Request.Cookies[cookieKey] != null)
             {
-                HttpCookie ss = HttpContext.Current.Request.Cookies[cookieKey];
-                return ss.Value;
+                HttpCookie cookie = HttpContext.Current.Request.Cookies[cookieKey];
+                return cookie.Value;
             }
             else
             { return ""; }

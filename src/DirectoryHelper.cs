@@ -27,7 +27,7 @@ namespace Common
             return dir;
         }
 
-        /// <param name="path">文件被加</param>
+        /// <param name="path">文件夹</param>
         /// <param name="listExt">传入查找的 文件扩展名</param>
         /// <returns></returns>
         public static List<String> GetFiles(String path, List<string> listExt = null)

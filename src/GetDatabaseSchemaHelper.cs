@@ -28,7 +28,7 @@ namespace Common
             // Tables must load first. Columns, indexes and foreign keys attach by TableId lookup,
             // and rows whose table is not loaded are dropped.
             GetTableMetadata(databaseSchema);
-            GetColumnMetadta(databaseSchema);
+            GetColumnMetadata(databaseSchema);
             GetIndexMetadata(databaseSchema);
             GetForeignKeyMetadata(databaseSchema);
             return databaseSchema;
@@ -60,7 +60,7 @@ namespace Common
         /// 获得列信息
         /// </summary>
         /// <param name="databaseSchema"></param>
-        private void GetColumnMetadta(CodeGeneration.DatabaseSchema databaseSchema)
+        private void GetColumnMetadata(CodeGeneration.DatabaseSchema databaseSchema)
         {
             using (SqlDataReader reader = CodeGenerationSqlHelper.ExecuteDataReader(GetColumnMetadataSql))
             {

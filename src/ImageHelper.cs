@@ -31,17 +31,17 @@ namespace Common
         public class ImagepPoperty
         {
           
-            int x;
+            int width;
             public int Width
             {
-                get { return x; }
-                set { x = value; }
+                get { return width; }
+                set { width = value; }
             }
-            int y;
+            int height;
             public int Height
             {
-                get { return y; }
-                set { y = value; }
+                get { return height; }
+                set { height = value; }
             }
         }
         public static ImagepPoperty MakeThumbnail(string sourceFilePath, string thumbnailPath, int width, int height, MakeThumbnailModeEnum mode)

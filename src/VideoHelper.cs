@@ -252,12 +252,12 @@ namespace Common
             {
             }
 
-            DateTime ll = Convert.ToDateTime(VideoLength);
+            DateTime time = Convert.ToDateTime(VideoLength);
             // "00:01:31.68" parses as a time of day and gives 0*3600 + 1*60 + 31 = 91 seconds.
             // Fractions are dropped.
-            int videoLength = ll.Hour * 60 * 60 + ll.Minute * 60 + ll.Second;
-            ll = Convert.ToDateTime(currentTime);
-            int currentJinDu = ll.Hour * 60 * 60 + ll.Minute * 60 + ll.Second;
+            int videoLength = time.Hour * 60 * 60 + time.Minute * 60 + time.Second;
+            time = Convert.ToDateTime(currentTime);
+            int currentJinDu = time.Hour * 60 * 60 + time.Minute * 60 + time.Second;
 
             //触发进度
             if (currentJinDu > CurrentJinDu)
