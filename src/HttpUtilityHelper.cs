@@ -49,8 +49,7 @@ namespace Common
         }
         private static string Urlzhuanma(string str)
         {
-            string Url = HttpUtility.UrlEncode(str);
-            return Url.ToString();
+            return HttpUtility.UrlEncode(str);
         }
 
         /// <summary>

@@ -101,8 +101,7 @@ namespace Common
                 pList = new List<ItemKey>();
 
             pList = pList.FindAll(a => !string.IsNullOrEmpty(a.Key));
-            List<ItemKey> p = pList;
-            return p;
+            return pList;
         }
     }
 
@@ -139,8 +138,7 @@ namespace Common
 
             // An entry with a Value but an empty Key is dropped.
             pList = pList.FindAll(a => !string.IsNullOrEmpty(a.Key));
-            List<ItemKeyValue> p = pList;
-            return p;
+            return pList;
         }
     }
 

@@ -51,7 +51,6 @@ namespace Common
         //仅MD5加密（32位大写字母）
         public static string EncryptStreamToMD5(Stream stream)
         {
-            String sReturn = "";
             String sTemp = "";
             byte[] arrbytHashValue;
             using (MD5CryptoServiceProvider oMD5Hasher = new MD5CryptoServiceProvider())
@@ -65,8 +64,7 @@ namespace Common
             sTemp = sTemp.Replace("-", "");
             // BitConverter yields uppercase hex, so this result differs in letter case from the
             // lowercase methods for the same input. Compare the two case-insensitively.
-            sReturn = sTemp;
-            return sReturn;
+            return sTemp;
         }
         /// <summary>
         /// 文件 MD5 计算（32位小写）
@@ -99,7 +97,6 @@ namespace Common
 
         private static string EncryptFileToMD5第二种(string pathName)
         {
-            string sReturn = "";
             string sTemp = "";
             byte[] arrbytHashValue;
             FileStream oFileStream = null;
@@ -116,8 +113,7 @@ namespace Common
             sTemp = BitConverter.ToString(arrbytHashValue);
             //将连字符替换为空
             sTemp = sTemp.Replace("-", "");
-            sReturn = sTemp;
-            return sReturn;
+            return sTemp;
         }
         #endregion
 

@@ -23,7 +23,7 @@ namespace Common
             for (int i = 0; i < length; i++)
             {
                 //将两个字节的数值转换成汉字
-                string str = gb.GetString((byte[])Convert.ChangeType(bytes[i], typeof(byte[])));
+                string str = gb.GetString((byte[])bytes[i]);
                 strList.Add(str);
             }
             return string.Join("", strList);

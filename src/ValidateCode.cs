@@ -18,12 +18,9 @@ namespace Common
         /// <returns></returns>
         public ValidateCodeModel CreateValidateCode()
         {
-            ValidateCodeModel model = new ValidateCodeModel();
             // The plain code is used, so the shown text and the expected answer are the same
             // string.
-            model = CreateValidateCodeAsGeneral();
-
-            return model;
+            return CreateValidateCodeAsGeneral();
         }
 
         /// <summary>

@@ -45,8 +45,7 @@ namespace Common
             {
                 throw new Exception("获取视频时长失败");
             }
-            string times = match.Groups[1].Value;
-            return times;
+            return match.Groups[1].Value;
         }
 
         /// <summary>

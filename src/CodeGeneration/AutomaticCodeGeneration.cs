@@ -97,7 +97,7 @@ namespace Common.CodeGeneration
                 }
                 else
                 {
-                    return new SqlParameter { SqlDbType = (SqlDbType)Enum.Parse(typeof(SqlDbType), DataTypeName, true) }.DbType;
+                    return new SqlParameter { SqlDbType = (SqlDbType)Enum.Parse(typeof(SqlDbType), typeName, true) }.DbType;
                 }
             }
         }
